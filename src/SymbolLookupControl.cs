@@ -310,6 +310,7 @@ namespace SymbolLookup
         /// <summary>
         /// Matches each saved entry by both symbol and type, because the same symbol can exist
         /// under several types. Saved entries with no matching row are dropped.
+        /// The saved categories are checked again too.
         /// </summary>
         private void ApplyState()
         {
@@ -317,6 +318,7 @@ namespace SymbolLookup
             {
                 return;
             }
+            SetCheckState(_state.ChkState);
             ClearMruList();
             foreach (var res in _state.MruList)
             {
@@ -1058,6 +1060,18 @@ namespace SymbolLookup
         }
 
         /// <summary>
+        /// Adds one result for each symbol of the category that the provider returns, with its
+        /// category mapped to an instrument type and no place in the recently used list.
+        /// </summary>
+        private void doQuerySubset(List<Result> lst, CALMarketDataProvider mdp, SymbolCategory category, char[] letters, LookupFilter filter = LookupFilter.None)
+        {
+            foreach (var s in mdp.LookupSymbols(category, letters, filter))
+            {
+                lst.Add(new Result {symbol=s.Symbol,desc=s.Description,cat=FromCALCategory(s.Category),exchange=s.Exchange,root=s.Root,mruindex=-1});
+            }
+        }
+
+        /// <summary>
         /// Adds one root row for each distinct future root, using the first contract of that root.
         /// The ToArray call takes a snapshot before the loop adds to the same list it queries.
         /// </summary>
@@ -1252,8 +1266,8 @@ namespace SymbolLookup
         }
 
         /// <summary>
-        /// Tag 0 selects Stock and tag 1 selects Future. The typed text is cleared only when the
-        /// category actually changes.
+        /// Tag 0 selects Stock and Index, and tag 1 selects Future. The typed text is cleared only
+        /// when the category actually changes.
         /// </summary>
         void OnSettingsChanged(object sender, EventArgs e)
         {
@@ -1261,7 +1275,7 @@ namespace SymbolLookup
             var cs = CheckState.Stock;
             if ((int)mi.Tag == 0)
             {
-                cs = CheckState.Stock;
+                cs = CheckState.Stock | CheckState.Index;
             } else if ((int)mi.Tag == 1)
             {
                 cs = CheckState.Future;
