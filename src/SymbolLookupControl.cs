@@ -172,6 +172,7 @@ namespace SymbolLookup
             lookUpEdit1.Properties.DataSource = new DataView(dataSet1.Symbols);
             lookUpEdit1.Properties.DisplayMember = dataSet1.Symbols.SymbolColumn.ColumnName;
             lookUpEdit1.SearchFields = new string[] { dataSet1.Symbols.SymbolColumn.ColumnName, dataSet1.Symbols.DescriptionColumn.ColumnName };
+            SetViewFilter();
 
             lookUpEdit1.Closed += lookUpEdit1_Closed;
             lookUpEdit1.EditValueChanging += lookUpEdit1_EditValueChanging;

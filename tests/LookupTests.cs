@@ -7,15 +7,18 @@ namespace SymbolLookup.Tests
 {
     public class LookupTests
     {
-        static Button Funnel(SymbolLookupControl control)
+        /// <summary>
+        /// The editor's drop-down button (0) or funnel button (1).
+        /// </summary>
+        static Button EditorButton(SymbolLookupControl control, int index)
         {
             var editor = Ui.Editor(control);
-            return Ui.Do(() => editor.Controls.OfType<Button>().ElementAt(1));
+            return Ui.Do(() => editor.Controls.OfType<Button>().ElementAt(index));
         }
 
         static void ChooseCategory(SymbolLookupControl control, string keys)
         {
-            Ui.Click(Funnel(control));
+            Ui.Click(EditorButton(control, 1));
             Ui.Key(keys + " Return");
         }
 
@@ -78,6 +81,9 @@ namespace SymbolLookup.Tests
             Ui.Run(form =>
             {
                 var control = Ui.Loaded(form, futures: true);
+                Ui.Click(EditorButton(control, 0));
+                Assert.Equal(9, Ui.Listed(control).Count);
+                Ui.Key("Escape");
                 Ui.Type("cl");
                 Ui.Key("Escape");
                 ChooseCategory(control, "Down Down");
@@ -89,7 +95,7 @@ namespace SymbolLookup.Tests
                 Ui.Type("spx");
                 Assert.Equal(2, Ui.Listed(control).Count);
                 Ui.Do(() => control.ControlSupportsFutures = false);
-                Assert.False(Ui.Do(() => Funnel(control).Visible));
+                Assert.False(Ui.Do(() => EditorButton(control, 1).Visible));
             });
         }
 

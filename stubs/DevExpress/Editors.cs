@@ -96,6 +96,8 @@ namespace DevExpress.XtraEditors
 
         bool IsPopupOpen => Popup.Parent != null;
 
+        internal int ButtonsWidth => Properties.Buttons.Where(b => b.Visible).Sum(b => b.Control.Width);
+
         public object GetSelectedDataRow()
         {
             return _selected;
@@ -216,8 +218,7 @@ namespace DevExpress.XtraEditors
             {
                 return; // the base constructor lays out before the properties exist
             }
-            int buttons = Properties.Buttons.Where(b => b.Visible).Sum(b => b.Control.Width);
-            _text.SetBounds(0, 0, Width - buttons, Height);
+            _text.SetBounds(0, 0, Width - ButtonsWidth, Height);
             _prompt.SetBounds(2, 2, Math.Max(0, _text.Width - 4), Math.Max(0, _text.Height - 4));
             int x = _text.Width;
             foreach (var button in Properties.Buttons.Where(b => b.Visible))
@@ -564,12 +565,24 @@ namespace DevExpress.XtraEditors.DXErrorProvider
             Clear();
         }
 
+        /// <summary>
+        /// Under Mono the icon is a control that is added behind the editor: it is brought to the
+        /// front.
+        /// </summary>
+        public new void SetError(Control control, string value)
+        {
+            base.SetError(control, value);
+            foreach (var icon in control.Parent.Controls.Cast<Control>().Where(c => c.GetType().DeclaringType == typeof(ErrorProvider)).ToList())
+            {
+                icon.BringToFront();
+            }
+        }
+
         public new void SetIconAlignment(Control control, ErrorIconAlignment alignment)
         {
             base.SetIconAlignment(control, alignment);
             var edit = control as GridLookUpEdit;
-            int buttons = edit == null ? 0 : edit.Properties.Buttons.Where(b => b.Visible).Sum(b => b.Control.Width);
-            SetIconPadding(control, -Icon.Width - buttons - 2);
+            SetIconPadding(control, -Icon.Width - (edit == null ? 0 : edit.ButtonsWidth) - 2);
         }
     }
 }
