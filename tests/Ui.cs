@@ -119,7 +119,7 @@ namespace SymbolLookup.Tests
 
         public static GridLookUpEdit Editor(SymbolLookupControl control)
         {
-            return Do(() => (GridLookUpEdit)control.Controls[0]);
+            return Do(() => control.Controls.OfType<GridLookUpEdit>().Single());
         }
 
         /// <summary>
