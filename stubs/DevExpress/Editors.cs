@@ -118,7 +118,7 @@ namespace DevExpress.XtraEditors
             OnPopupOpening();
             Properties.View.RefreshRows();
             var e = new CancelEventArgs();
-            Properties.RaiseQueryPopUp(this, e);
+            Properties.RaiseQueryPopUp(e);
             if (e.Cancel)
             {
                 return;
@@ -262,7 +262,7 @@ namespace DevExpress.XtraEditors
         void Text_TextChanged(object sender, EventArgs e)
         {
             UpdatePrompt();
-            EditValueChanging?.Invoke(this, new ChangingEventArgs(_editValue, _text.Text));
+            EditValueChanging?.Invoke(this, new ChangingEventArgs());
             if (!_settingText)
             {
                 if (Properties.ImmediatePopup)
@@ -387,9 +387,9 @@ namespace DevExpress.XtraEditors.Repository
             }
         }
 
-        internal void RaiseQueryPopUp(GridLookUpEdit edit, CancelEventArgs e)
+        internal void RaiseQueryPopUp(CancelEventArgs e)
         {
-            QueryPopUp?.Invoke(edit, e);
+            QueryPopUp?.Invoke(_edit, e);
         }
 
         public void BeginInit()
@@ -488,14 +488,6 @@ namespace DevExpress.XtraEditors.Controls
 
     public class ChangingEventArgs : CancelEventArgs
     {
-        public ChangingEventArgs(object oldValue, object newValue)
-        {
-            OldValue = oldValue;
-            NewValue = newValue;
-        }
-
-        public object OldValue { get; }
-        public object NewValue { get; }
     }
 
     public class CustomDisplayTextEventArgs : EventArgs

@@ -68,7 +68,7 @@ namespace DevExpress.XtraGrid
                 bool focused = row == View.FocusedRowHandle;
                 for (int c = 0; c < columns.Count; c++)
                 {
-                    var style = new RowCellStyleEventArgs(row, columns[c], focused ? SystemColors.Highlight : BackColor, Font);
+                    var style = new RowCellStyleEventArgs(row, focused ? SystemColors.Highlight : BackColor, Font);
                     View.RaiseRowCellStyle(style);
                     var cell = new Rectangle(c * width, y, width, height);
                     using (var brush = new SolidBrush(style.Appearance.BackColor))
@@ -209,13 +209,11 @@ namespace DevExpress.XtraGrid.Views.Grid
     public class RowCellStyleEventArgs : EventArgs
     {
         public int RowHandle { get; }
-        public GridColumn Column { get; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
 
-        public RowCellStyleEventArgs(int rowHandle, GridColumn column, Color backColor, Font font)
+        public RowCellStyleEventArgs(int rowHandle, Color backColor, Font font)
         {
             RowHandle = rowHandle;
-            Column = column;
             Appearance.BackColor = backColor;
             Appearance.Font = font;
         }
