@@ -134,11 +134,11 @@ namespace SymbolLookup
 
         /// <summary>
         /// Called by the connection watcher. It loads the symbols only if no load has succeeded
-        /// yet.
+        /// yet and none is running.
         /// </summary>
         private void OnReconnected()
         {
-            if (!SymbolsLoaded)
+            if (!SymbolsLoaded && !backgroundWorker1.IsBusy)
             {
                 LoadSymbols();
 			}

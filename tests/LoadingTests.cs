@@ -1,8 +1,10 @@
 using AnalyzerInterface;
 using DevExpress.XtraEditors.DXErrorProvider;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using TradeStation.MarketData.Common;
 using TradeStation.MarketData.Interop;
 using Xunit;
@@ -55,6 +57,23 @@ namespace SymbolLookup.Tests
 
                     File.WriteAllText(Ui.SymbolsFile, Ui.Symbols);
                     Ui.WaitFor(() => control.SymbolsLoaded && Error(control) == "");
+
+                    // The service comes back while the host's first load still runs: a named pipe
+                    // holds the load until the watcher has seen the reconnect. Then the symbols are
+                    // written into it, and a plain file takes its place for the other lookups.
+                    var slow = Ui.Do(() =>
+                    {
+                        File.Delete(Ui.SymbolsFile);
+                        var added = new SymbolLookupControl { MarketDataProvider = provider };
+                        form.Controls.Add(added);
+                        Process.Start("mkfifo", Ui.SymbolsFile).WaitForExit();
+                        added.LoadSymbols();
+                        return added;
+                    });
+                    Thread.Sleep(1500);
+                    File.WriteAllText(Ui.SymbolsFile + ".new", Ui.Symbols);
+                    Process.Start("sh", "-c \"exec 3>$0; cat $0.new >&3; mv $0.new $0\" " + Ui.SymbolsFile).WaitForExit();
+                    Ui.WaitFor(() => slow.SymbolsLoaded);
                 }
             }, connected: false);
         }

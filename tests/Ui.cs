@@ -17,7 +17,8 @@ namespace SymbolLookup.Tests
     /// <summary>
     /// Shows each test's form on one UI thread that runs a Windows Forms message loop, as a host
     /// does, with the market data stand-in's file of symbols. The test drives the form as a
-    /// person would, from its own thread: xdotool types into it and clicks it.
+    /// person would, from its own thread: xdotool types into it and clicks it. An exception that
+    /// escapes the UI thread's message loop fails the test.
     /// </summary>
     static class Ui
     {
@@ -38,6 +39,7 @@ namespace SymbolLookup.Tests
             "EUR/USD|Euro / US Dollar|FX|Forex||\n";
 
         static Control _uiThread;
+        static Exception _thrown;
         static int _forms;
         static string _title;
 
@@ -62,17 +64,29 @@ namespace SymbolLookup.Tests
                     _uiThread = new Control();
                     _uiThread.CreateControl();
                     ready.Set();
-                    Application.Run();
+                    while (true)
+                    {
+                        try
+                        {
+                            Application.Run();
+                        }
+                        catch (Exception e)
+                        {
+                            _thrown = e;
+                        }
+                    }
                 }) { IsBackground = true };
                 thread.SetApartmentState(ApartmentState.STA);
                 thread.Start();
                 ready.Wait();
             }
+            _thrown = null;
             _title = "SymbolLookupTest" + ++_forms;
             var form = Do(() => new Form { Text = _title, ClientSize = new Size(520, 400), StartPosition = FormStartPosition.Manual });
             try
             {
                 test(form);
+                Assert.Null(_thrown);
             }
             finally
             {
