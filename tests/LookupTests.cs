@@ -86,6 +86,8 @@ namespace SymbolLookup.Tests
                 Ui.Key("Escape");
                 Ui.Type("cl");
                 Ui.Key("Escape");
+                ChooseCategory(control, "Down");
+                Assert.Equal("cl", Ui.Do(() => control.Caption));
                 ChooseCategory(control, "Down Down");
                 Assert.Equal("", Ui.Do(() => control.Caption));
                 Ui.Type("c");
