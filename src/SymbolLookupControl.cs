@@ -478,7 +478,7 @@ namespace SymbolLookup
 
         /// <summary>
         /// Forex future roots get a grey-tinted background, and recently used rows are shown in
-        /// bold.
+        /// bold, in one font made at the first such paint.
         /// </summary>
         private void View_RowCellStyle(object sender, RowCellStyleEventArgs e)
         {
@@ -502,7 +502,11 @@ namespace SymbolLookup
 
             if (r.MruIndex != -1)
             {
-                e.Appearance.Font = new Font(e.Appearance.Font , FontStyle.Bold);
+                if (_mruFont == null)
+                {
+                    _mruFont = new Font(e.Appearance.Font , FontStyle.Bold);
+                }
+                e.Appearance.Font = _mruFont;
             }
         }
 
@@ -887,6 +891,7 @@ namespace SymbolLookup
         private BackgroundWorker backgroundWorker1;
         private DXErrorProvider dxErrorProvider1;
         private bool _controlSupportsFutures;
+        private Font _mruFont;
 
         [Browsable(false)]
         public bool SymbolsLoaded { get; private set; }
@@ -961,8 +966,8 @@ namespace SymbolLookup
         }
 
         /// <summary>
-        /// Cancels the symbol load and stops the connection watcher before the components are
-        /// released.
+        /// Cancels the symbol load and stops the connection watcher before the components and the
+        /// bold font are released.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
@@ -974,6 +979,10 @@ namespace SymbolLookup
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing && (_mruFont != null))
+            {
+                _mruFont.Dispose();
             }
             base.Dispose(disposing);
         }
