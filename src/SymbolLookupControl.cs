@@ -179,12 +179,12 @@ namespace SymbolLookup
             lookUpEdit1.CustomDisplayText += lookUpEdit1_CustomDisplayText;
             lookUpEdit1.KeyDown += lookUpEdit1_KeyDown;
             lookUpEdit1.ProcessNewValue += lookUpEdit1_ProcessNewValue;
-            ((GridView)lookUpEdit1.Properties.View).CustomColumnSort += View_CustomColumnSort;
-            ((GridView)lookUpEdit1.Properties.View).CustomColumnDisplayText += View_CustomColumnDisplayText;
+            lookUpEdit1.Properties.View.CustomColumnSort += View_CustomColumnSort;
+            lookUpEdit1.Properties.View.CustomColumnDisplayText += View_CustomColumnDisplayText;
             lookUpEdit1.Properties.View.RowCellStyle += View_RowCellStyle;
 
             lookUpEdit1.Properties.QueryPopUp += Properties_QueryPopUp;
-            var customGrid = (lookUpEdit1.Properties.View as CustomGridView);
+            var customGrid = lookUpEdit1.Properties.View as CustomGridView;
 
             customGrid.CustomRowSeparatorHeight += SymbolLookupControl_RowSeparatorHeight;
             // Lets the user enter symbols that are not in the list. ProcessNewValue handles them.
@@ -323,7 +323,7 @@ namespace SymbolLookup
             ClearMruList();
             foreach (var res in _state.MruList)
             {
-                var rows = dataSet1.Symbols.Where(r => r.Symbol == res.symbol && (AnalyzerInterface.InstrumentType)r.Type == res.cat);
+                var rows = dataSet1.Symbols.Where(r => r.Symbol == res.symbol && (InstrumentType)r.Type == res.cat);
                 if (rows.Count()>0)
                 {
                     var first = rows.First();
@@ -667,14 +667,14 @@ namespace SymbolLookup
                 }
                 else
                 {
-                    e.DisplayText = (((InstrumentType) e.Value) ).GetDescription();
+                    e.DisplayText = ((InstrumentType)e.Value).GetDescription();
                 }
             }
         }
 
         private void AddColumns()
         {
-            var grid = (ColumnView)lookUpEdit1.Properties.View;
+            var grid = lookUpEdit1.Properties.View;
             var symcol = grid.Columns.AddField(dataSet1.Symbols.SymbolColumn.ColumnName);
             symcol.Caption = Properties.Resources.Symbol;
             symcol.OptionsColumn.AllowEdit = false;
@@ -816,8 +816,8 @@ namespace SymbolLookup
                 // Rows whose key starts with the typed text sort before those that do not. Among
                 // the prefix matches, the order is case-insensitive alphabetical. Rows with
                 // neither kind of match count as equal.
-                bool s1st = s1.StartsWith(text, System.StringComparison.OrdinalIgnoreCase);
-                bool s2st = s2.StartsWith(text, System.StringComparison.OrdinalIgnoreCase);
+                bool s1st = s1.StartsWith(text, StringComparison.OrdinalIgnoreCase);
+                bool s2st = s2.StartsWith(text, StringComparison.OrdinalIgnoreCase);
 
                 if (s1st && s2st)
                 {
