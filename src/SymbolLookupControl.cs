@@ -216,7 +216,7 @@ namespace SymbolLookup
             // (2+12)*18 = 252, plus 8 = 260, plus 2 = 262 pixels.
             int rowHeight = gridViewInfo.CalcRowHeight(gridViewInfo.GInfo.Graphics, 0, 0, 0);
             var rowsCount = GetMruViewRowsCount();
-            int rowsHeight = (GetMruViewRowsCount()+MinRows) * rowHeight;
+            int rowsHeight = (rowsCount+MinRows) * rowHeight;
             if (rowsCount>0)
             {
                 rowsHeight += MruRowSeparatorHeight;
@@ -485,8 +485,7 @@ namespace SymbolLookup
             var grid = sender as GridView;
             if (grid == null)
                 return;
-            var row = grid.GetDataRow(e.RowHandle);
-            var r = row as DataSet1.SymbolsRow;
+            var r = grid.GetDataRow(e.RowHandle) as DataSet1.SymbolsRow;
             if (r == null)
                 return;
 
@@ -559,7 +558,7 @@ namespace SymbolLookup
         /// </summary>
         private void FireNewSymbol()
 		{
-            if (!string.IsNullOrEmpty(lookUpEdit1.Text) && !string.IsNullOrWhiteSpace(lookUpEdit1.Text))
+            if (!string.IsNullOrWhiteSpace(lookUpEdit1.Text))
             {
                 if (NewSymbol != null)
                 {
@@ -1248,8 +1247,7 @@ namespace SymbolLookup
         {
             if (e.Button.Index == 1)
             {
-                var control = lookUpEdit1;
-                var inf = ((ButtonEditViewInfo)control.GetViewInfo()).ButtonInfoByButton(e.Button);
+                var inf = ((ButtonEditViewInfo)lookUpEdit1.GetViewInfo()).ButtonInfoByButton(e.Button);
                 var pt = new Point(inf.Bounds.Left + 1, inf.Bounds.Bottom - 1);
                 DisplaySettingsMenu(pt);
             }
