@@ -41,7 +41,7 @@ namespace SymbolLookup
         const    int           MruRowSeparatorHeight = 8;
         const    int           MinRows = 12;
         private  string        lastFiredSymbol;
-        private  string        @file = "Symbols.xml";
+        private  string        file = "Symbols.xml";
         private  string        uid = "";
         private  string        pwd = "";
         private  CALMarketDataProvider _mdp;
@@ -100,8 +100,8 @@ namespace SymbolLookup
         [Browsable(false)]
         public string SymbolsFile
         {
-            get { return @file; }
-            set { @file = value; }
+            get { return file; }
+            set { file = value; }
         }
 
         [Browsable(false)]
